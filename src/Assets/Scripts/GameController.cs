@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityScript.Lang;
 using Boo.Lang.Runtime;
+using Array = UnityScript.Lang.Array;
 
 [Serializable]
 public class GameController : MonoBehaviour
