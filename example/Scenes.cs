@@ -3,8 +3,8 @@ using UnityEngine.UI;
 
 public static class Scenes
 {
-    public const int Ground = 8;
-    public const int Players = 9;
+    const int Ground = 8;
+    const int Players = 9;
 
     public static void Register()
     {
@@ -21,7 +21,7 @@ public static class Scenes
         Engine.scenes["level03"] = Level;
     }
 
-    public static void Level()
+    static void Level()
     {
         Box("Floor", 0, -1, 60, 2).layer = Ground;
         Box("Wall-Left", -30, 20, 2, 40).layer = Ground;
