@@ -46,12 +46,12 @@ namespace UnityEngine
         public static void Step()
         {
             Time.time = ++frame / 60f;
-            foreach (var audio in objects.SelectMany(o => o.components).OfType<AudioSource>())
+            foreach (var audio in Components<AudioSource>())
             {
                 audio.isPlaying &= audio.loop;
             }
             Wake();
-            foreach (var behaviour in Behaviours())
+            foreach (var behaviour in Components<MonoBehaviour>())
             {
                 if (behaviour && started.Add(behaviour))
                 {
@@ -59,7 +59,7 @@ namespace UnityEngine
                 }
             }
             Touch();
-            foreach (var behaviour in Behaviours())
+            foreach (var behaviour in Components<MonoBehaviour>())
             {
                 if (behaviour)
                 {
@@ -93,7 +93,7 @@ namespace UnityEngine
 
         internal static void Wake()
         {
-            Behaviours().Where(awoken.Add).ToList().ForEach(behaviour => Call(behaviour, "Awake"));
+            Components<MonoBehaviour>().Where(awoken.Add).ToList().ForEach(behaviour => Call(behaviour, "Awake"));
         }
 
         static void Call(MonoBehaviour behaviour, string message, params object[] args)
@@ -101,7 +101,7 @@ namespace UnityEngine
             behaviour.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(behaviour, BindingFlags.DoNotWrapExceptions, null, args, null);
         }
 
-        static List<MonoBehaviour> Behaviours() => objects.SelectMany(o => o.components).OfType<MonoBehaviour>().ToList();
+        static List<T> Components<T>() => objects.SelectMany(o => o.components).OfType<T>().ToList();
 
         static GameObject Root(GameObject o) => o.transform.parent == null ? o : Root(o.transform.parent.gameObject);
 
@@ -115,7 +115,7 @@ namespace UnityEngine
 
         static void Touch()
         {
-            var colliders = objects.SelectMany(o => o.components).OfType<Collider2D>().ToList();
+            var colliders = Components<Collider2D>();
             var now = new HashSet<(Collider2D, Collider2D)>();
             for (var i = 0; i < colliders.Count; i++)
             {
