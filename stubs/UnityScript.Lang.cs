@@ -1,14 +1,9 @@
-// Stand-in for UnityScript's runtime library UnityScript.Lang: its Array and the length of a built-in array.
+// Stand-in for UnityScript's runtime library UnityScript.Lang: its Array.
 using System.Collections.Generic;
 
 namespace UnityScript.Lang
 {
     public class Array : List<object>
     {
-    }
-
-    public static class Extensions
-    {
-        public static int get_length(System.Array array) => array.Length;
     }
 }

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityScript.Lang;
-using Boo.Lang.Runtime;
 using Array = UnityScript.Lang.Array;
 
 [Serializable]
@@ -103,10 +102,6 @@ public class GameController : MonoBehaviour
                       };
     }
 
-    static GameController()
-    {
-    }
-
     public virtual void Awake()
     {
         UnityEngine.Object.DontDestroyOnLoad(this.gameObject);
@@ -122,7 +117,6 @@ public class GameController : MonoBehaviour
 
     public virtual void Update()
     {
-        const bool x = true;
         if (this.player1 == null || this.player2 == null)
         {
             this.player1 = GameObject.Find("Jewel_Thief_A").GetComponent(typeof(PlayerMovement)) as PlayerMovement;
@@ -145,7 +139,7 @@ public class GameController : MonoBehaviour
             this.textGameOver = GameObject.Find("GameOver-Text").GetComponent(typeof(Text)) as Text;
         }
 
-        if ((this.scoreTextPlayer1 == null || this.scoreTextPlayer2 == null))
+        if (this.scoreTextPlayer1 == null || this.scoreTextPlayer2 == null)
         {
             this.scoreTextPlayer1 = GameObject.Find("ScoreTotal-ThiefA").GetComponent(typeof(Text)) as Text;
             this.scoreTextPlayer2 = GameObject.Find("ScoreTotal-ThiefB").GetComponent(typeof(Text)) as Text;
@@ -155,18 +149,18 @@ public class GameController : MonoBehaviour
 
         if (!this.gameOver)
         {
-            if (Application.loadedLevelName == "Start" && !(Time.time <= 1) && Input.GetKeyDown(KeyCode.Space))
+            if (Application.loadedLevelName == "Start" && Time.time > 1 && Input.GetKeyDown(KeyCode.Space))
             {
                 this.nextLevel();
             }
 
-            if (!this.roundOver && GameController.pause == x && !(Time.time - this.startRoundCountDownTimer < 0))
+            if (!this.roundOver && GameController.pause && Time.time - this.startRoundCountDownTimer >= 0)
             {
                 GameController.pause = false;
                 this.roundTimer = Time.time + this.lengthOfLevel;
             }
 
-            if (this.roundTimer != 0 && !(Time.time - this.roundTimer < 0))
+            if (this.roundTimer != 0 && Time.time - this.roundTimer >= 0)
             {
                 this.roundOver = true;
             }
@@ -176,10 +170,10 @@ public class GameController : MonoBehaviour
                 this.roundOver = true;
             }
 
-            if (this.roundOver == x)
+            if (this.roundOver)
             {
                 GameController.pause = true;
-                if (this.newScoreAdd == x)
+                if (this.newScoreAdd)
                 {
                     for (int i = 0; i < 1; i++)
                     {
@@ -194,7 +188,7 @@ public class GameController : MonoBehaviour
                     }
                 }
 
-                if (!(this.betweenRounds - Time.time > 0))
+                if (this.betweenRounds - Time.time <= 0)
                 {
                     this.nextLevel();
                 }
@@ -203,19 +197,19 @@ public class GameController : MonoBehaviour
 
         this.textScorePlayer1.text = this.player1.jewelCount.ToString();
         this.textScorePlayer2.text = this.player2.jewelCount.ToString();
-        if (!(this.startRoundCountDownTimer - Time.time <= 0) && this.gameOver != x)
+        if (this.startRoundCountDownTimer - Time.time > 0 && !this.gameOver)
         {
             this.currentRoundCountDownTimer = (int)Mathf.Round(this.startRoundCountDownTimer - Time.time);
             this.textTimer.text = "Countdown: " + this.currentRoundCountDownTimer.ToString();
         }
-        else if (!(this.betweenRounds - Time.time <= 0))
+        else if (this.betweenRounds - Time.time > 0)
         {
-            if (!(this.betweenRounds - Time.time <= 3))
+            if (this.betweenRounds - Time.time > 3)
             {
                 this.scoreTextPlayer1.text = "+" + this.player1.jewelCount + "\nScore: " + (this.player1Total - this.player1.jewelCount);
                 this.scoreTextPlayer2.text = "+" + this.player2.jewelCount + "\nScore: " + (this.player2Total - this.player2.jewelCount);
             }
-            else if (!(this.betweenRounds - Time.time >= 3) && !(this.betweenRounds - Time.time <= 2))
+            else if (this.betweenRounds - Time.time < 3 && this.betweenRounds - Time.time > 2)
             {
                 this.scoreTextPlayer1.text = "\nScore: " + this.player1Total;
                 this.scoreTextPlayer2.text = "\nScore: " + this.player2Total;
@@ -230,7 +224,7 @@ public class GameController : MonoBehaviour
                 this.animScoreTextPlayer2.SetBool("flash", false);
             }
         }
-        else if (!(this.roundTimer - Time.time <= 0))
+        else if (this.roundTimer - Time.time > 0)
         {
             this.currentRoundCountDownTimer = (int)Mathf.Round(this.roundTimer - Time.time);
             this.textTimer.text = "Time Left: " + this.currentRoundCountDownTimer.ToString();
@@ -250,15 +244,12 @@ public class GameController : MonoBehaviour
             this.cachedRoundCountDownTimer = this.currentRoundCountDownTimer;
         }
 
-        if (this.gameOver == x)
+        if (this.gameOver)
         {
             this.frame = GameObject.Find("GameOverFrame").GetComponent("Image") as Image;
-            int num = 1;
             var color = this.frame.color;
-            float num2;
-            color.a = num2 = num;
-            Color color2;
-            this.frame.color = color2 = color;
+            color.a = 1;
+            this.frame.color = color;
             if (this.player1Total > this.player2Total)
             {
                 this.textGameOver.text = "Player 1 Wins" + "\n Press Space to Replay";
@@ -299,10 +290,10 @@ public class GameController : MonoBehaviour
     public virtual void nextLevel()
     {
         GameController.pause = true;
-        this.startRoundCountDownTimer = Time.time + 3;
+        this.startRoundCountDownTimer = Time.time + this.roundCountDownTimer;
         this.roundOver = false;
         this.roundTimer = 0;
-        if (this.currentRound < Extensions.get_length(this.levels) - 1)
+        if (this.currentRound < this.levels.Length - 1)
         {
             this.currentRound++;
             Application.LoadLevel(this.levels[this.currentRound]);
