@@ -49,8 +49,8 @@ public class CopDogScript : MonoBehaviour
     public virtual void Start()
     {
         this.aliveTime = Time.time;
-        int num = UnityEngine.Random.Range(0, 2);
-        if (num == 0)
+        int randomNum = UnityEngine.Random.Range(0, 2);
+        if (randomNum == 0)
         {
             this.direction = "right";
         }
@@ -81,27 +81,23 @@ public class CopDogScript : MonoBehaviour
                 {
                     if (this.direction == "right")
                     {
-                        if (!(this.objectDirection.gameObject.transform.localScale.x >= 0))
+                        if (this.objectDirection.gameObject.transform.localScale.x < 0)
                         {
                             var transform = this.objectDirection.gameObject.transform;
                             var localScale = transform.localScale;
-                            float num;
-                            localScale.x = num = this.objectDirection.gameObject.transform.localScale.x * -1;
-                            Vector3 vector;
-                            transform.localScale = vector = localScale;
+                            localScale.x = this.objectDirection.gameObject.transform.localScale.x * -1;
+                            transform.localScale = localScale;
                         }
                     }
 
                     if (this.direction == "left")
                     {
-                        if (!(this.objectDirection.gameObject.transform.localScale.x <= 0))
+                        if (this.objectDirection.gameObject.transform.localScale.x > 0)
                         {
                             var transform2 = this.objectDirection.gameObject.transform;
                             var localScale2 = transform2.localScale;
-                            float num2;
-                            localScale2.x = num2 = this.objectDirection.gameObject.transform.localScale.x * -1;
-                            Vector3 vector2;
-                            transform2.localScale = vector2 = localScale2;
+                            localScale2.x = this.objectDirection.gameObject.transform.localScale.x * -1;
+                            transform2.localScale = localScale2;
                         }
                     }
                 }
@@ -111,30 +107,24 @@ public class CopDogScript : MonoBehaviour
                     {
                         var transform3 = this.objectDirection.gameObject.transform;
                         var localScale3 = transform3.localScale;
-                        int num3;
-                        localScale3.x = num3 = -2;
-                        Vector3 vector3;
-                        transform3.localScale = vector3 = localScale3;
+                        localScale3.x = -2;
+                        transform3.localScale = localScale3;
                     }
 
                     if (this.direction == "left")
                     {
                         var transform4 = this.objectDirection.gameObject.transform;
                         var localScale4 = transform4.localScale;
-                        int num4;
-                        localScale4.x = num4 = 2;
-                        Vector3 vector4;
-                        transform4.localScale = vector4 = localScale4;
+                        localScale4.x = 2;
+                        transform4.localScale = localScale4;
                     }
                 }
             }
 
             var transform5 = this.gameObject.transform;
             var position = transform5.position;
-            float num5;
-            position.x = num5 = transform5.position.x + this.movementX;
-            Vector3 vector5;
-            transform5.position = vector5 = position;
+            position.x = transform5.position.x + this.movementX;
+            transform5.position = position;
             if (this.movementX != 0)
             {
                 this.anim.SetBool("Run", true);
@@ -163,7 +153,7 @@ public class CopDogScript : MonoBehaviour
     {
         if (!this.hit && coll.gameObject.tag == "Player")
         {
-            if (!(coll.gameObject.transform.position.y > this.gameObject.transform.position.y + 1) && !(coll.gameObject.GetComponent(typeof(PlayerMovement)) as PlayerMovement).invincible)
+            if (coll.gameObject.transform.position.y <= this.gameObject.transform.position.y + 1 && !(coll.gameObject.GetComponent(typeof(PlayerMovement)) as PlayerMovement).invincible)
             {
                 (coll.gameObject.GetComponent(typeof(PlayerMovement)) as PlayerMovement).initiateHit();
             }
@@ -171,7 +161,7 @@ public class CopDogScript : MonoBehaviour
 
         if (coll.gameObject.tag == "Door")
         {
-            if (!(Time.time - this.aliveTime <= 3) && !this.chaseModeCheck)
+            if (Time.time - this.aliveTime > 3 && !this.chaseModeCheck)
             {
                 UnityEngine.Object.Destroy(this.gameObject);
             }
@@ -180,53 +170,48 @@ public class CopDogScript : MonoBehaviour
 
     public virtual void rayCastingCheck()
     {
-        var value = true;
-        float d = 0.612f;
-        if (this.chaseModeCheck == value && !(Time.time - this.chaseModeStart < 3))
+        var extraRaycastSpace = 0.612f;
+        if (this.chaseModeCheck && Time.time - this.chaseModeStart >= 3)
         {
             this.chaseModeCheck = false;
             this.maxSpeed /= 2;
             this.movementX = this.maxSpeed;
         }
 
-        Action raycastCode = delegate()
+        Action startChaseMode = delegate()
         {
             this.chaseModeStart = Time.time;
             this.chaseModeCheck = true;
             this.maxSpeed *= 2;
             this.movementX = this.maxSpeed;
         };
-        RaycastHit2D raycastHit2D;
-        RaycastHit2D raycastHit2D2;
-        if (!(this.movementX <= 0))
+        if (this.movementX > 0)
         {
-            raycastHit2D = Physics2D.Raycast(new Vector2(this.gameObject.collider2D.bounds.max.x, this.gameObject.collider2D.bounds.max.y - d), -Vector2.up, this.heightDown - d * 2, layerToRaycastAgainst);
-            if (raycastHit2D.collider != null)
+            var rayRightDetection = Physics2D.Raycast(new Vector2(this.gameObject.collider2D.bounds.max.x, this.gameObject.collider2D.bounds.max.y - extraRaycastSpace), -Vector2.up, this.heightDown - extraRaycastSpace * 2, layerToRaycastAgainst);
+            if (rayRightDetection.collider != null)
             {
                 this.direction = "left";
             }
 
-            raycastHit2D2 = Physics2D.Raycast(new Vector2(this.gameObject.collider2D.bounds.max.x, this.gameObject.collider2D.bounds.max.y - d), Vector2.right, 10, playerToRaycastAgainst);
-            if (!this.chaseModeCheck && raycastHit2D2.collider != null)
+            var playerRightDetection = Physics2D.Raycast(new Vector2(this.gameObject.collider2D.bounds.max.x, this.gameObject.collider2D.bounds.max.y - extraRaycastSpace), Vector2.right, 10, playerToRaycastAgainst);
+            if (!this.chaseModeCheck && playerRightDetection.collider != null)
             {
-                raycastCode();
+                startChaseMode();
             }
         }
 
-        RaycastHit2D raycastHit2D3;
-        RaycastHit2D raycastHit2D4;
-        if (!(this.movementX >= 0))
+        if (this.movementX < 0)
         {
-            raycastHit2D3 = Physics2D.Raycast(new Vector2(this.gameObject.collider2D.bounds.min.x, this.gameObject.collider2D.bounds.max.y - d), -Vector2.up, this.heightDown - d * 2, layerToRaycastAgainst);
-            if (raycastHit2D3.collider != null)
+            var rayLeftDetection = Physics2D.Raycast(new Vector2(this.gameObject.collider2D.bounds.min.x, this.gameObject.collider2D.bounds.max.y - extraRaycastSpace), -Vector2.up, this.heightDown - extraRaycastSpace * 2, layerToRaycastAgainst);
+            if (rayLeftDetection.collider != null)
             {
                 this.direction = "right";
             }
 
-            raycastHit2D4 = Physics2D.Raycast(new Vector2(this.gameObject.collider2D.bounds.min.x, this.gameObject.collider2D.bounds.max.y - d), new Vector2(-1, 0), 10, playerToRaycastAgainst);
-            if (!this.chaseModeCheck && raycastHit2D4.collider != null)
+            var playerLeftDetection = Physics2D.Raycast(new Vector2(this.gameObject.collider2D.bounds.min.x, this.gameObject.collider2D.bounds.max.y - extraRaycastSpace), -Vector2.right, 10, playerToRaycastAgainst);
+            if (!this.chaseModeCheck && playerLeftDetection.collider != null)
             {
-                raycastCode();
+                startChaseMode();
             }
         }
     }
