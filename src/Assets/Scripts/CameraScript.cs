@@ -19,20 +19,14 @@ public class CameraScript : MonoBehaviour
 
     public virtual void Update()
     {
-        float num = this.player.transform.position.x;
         var transform = this.gameObject.transform;
         var position = transform.position;
-        float num2;
-        position.x = num2 = num;
-        Vector3 vector;
-        transform.position = vector = position;
-        num = this.player.transform.position.y;
+        position.x = this.player.transform.position.x;
+        transform.position = position;
         var transform2 = this.gameObject.transform;
         var position2 = transform2.position;
-        float num3;
-        position2.y = num3 = num;
-        Vector3 vector2;
-        transform2.position = vector2 = position2;
+        position2.y = this.player.transform.position.y;
+        transform2.position = position2;
     }
 
     public virtual void Main()

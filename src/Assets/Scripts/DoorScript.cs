@@ -25,7 +25,7 @@ public class Doorscript : MonoBehaviour
 
     public virtual void Update()
     {
-        if (!(Time.time - this.timer <= this.newCopsTime) && !GameController.pause)
+        if (Time.time - this.timer > this.newCopsTime && !GameController.pause)
         {
             UnityEngine.Object.Instantiate(this.cop, this.gameObject.transform.position, Quaternion.identity);
             this.timer = Time.time;

@@ -22,7 +22,7 @@ public class JewelScript : MonoBehaviour
 
     public virtual void Update()
     {
-        if (!(Time.time - this.timer <= 1))
+        if (Time.time - this.timer > 1)
         {
             this.collectable = true;
         }
