@@ -286,7 +286,7 @@ public class PlayerMovement : MonoBehaviour
 
 	public virtual float setXAxis ()
 	{
-		var tempXAxis = default(float);
+		var tempXAxis = 0f;
 		if (player1) {
 			tempXAxis = Input.GetAxis ("Horizontal");
 		}
@@ -321,14 +321,12 @@ public class PlayerMovement : MonoBehaviour
 
 	public virtual void spillJewels (int jewelNum)
 	{
-		var randomNum = default(int);
-		var jewelItem = (GameObject)null;
 		int jewelSpillForce = 10;
-		Vector2[] jewelSpillDirection = new Vector2[] { new Vector2(((float)(-jewelSpillForce)), 0), new Vector2(((float)(-jewelSpillForce)), ((float)jewelSpillForce)), new Vector2(0, ((float)jewelSpillForce)), new Vector2(((float)jewelSpillForce), ((float)jewelSpillForce)), new Vector2(((float)jewelSpillForce), 0) };
+		Vector2[] jewelSpillDirection = new Vector2[] { new Vector2(-jewelSpillForce, 0), new Vector2(-jewelSpillForce, jewelSpillForce), new Vector2(0, jewelSpillForce), new Vector2(jewelSpillForce, jewelSpillForce), new Vector2(jewelSpillForce, 0) };
 		for (int ind = 0; ind < (jewelNum); ind += 1) {
-			randomNum = UnityEngine.Random.Range (1, 5);
-			jewelItem = ((GameObject)(UnityEngine.Object.Instantiate (jewel, gameObject.transform.position, Quaternion.identity)));
-			jewelItem.rigidbody2D.velocity = ((Vector2)(this.transform.TransformDirection (jewelSpillDirection [randomNum])));
+			var randomNum = UnityEngine.Random.Range (1, 5);
+			var jewelItem = (GameObject)UnityEngine.Object.Instantiate (jewel, gameObject.transform.position, Quaternion.identity);
+			jewelItem.rigidbody2D.velocity = this.transform.TransformDirection (jewelSpillDirection [randomNum]);
 		}
 	}
 
@@ -338,7 +336,7 @@ public class PlayerMovement : MonoBehaviour
 		var rayDown =
                 Physics2D.Raycast(
                     new Vector2(gameObject.collider2D.bounds.min.x + extraRaycastSpace, gameObject.collider2D.bounds.min.y),
-                    Vector2.right, widthLeft * 2 - extraRaycastSpace * 2, (int)layerToRaycastAgainst);
+                    Vector2.right, widthLeft * 2 - extraRaycastSpace * 2, layerToRaycastAgainst);
     
         if ((rayDown.collider != null)) {
 			var tempHeightDown = rayDown.collider.collider2D.bounds.max.y + heightDown;
@@ -355,7 +353,7 @@ public class PlayerMovement : MonoBehaviour
             var rayUpDetection =
                     Physics2D.Raycast(
                         new Vector2(gameObject.collider2D.bounds.min.x + extraRaycastSpace,
-                                    gameObject.collider2D.bounds.max.y), Vector2.right, widthLeft * 2 - extraRaycastSpace * 2, (int)layerToRaycastAgainst);
+                                    gameObject.collider2D.bounds.max.y), Vector2.right, widthLeft * 2 - extraRaycastSpace * 2, layerToRaycastAgainst);
 
             if ((rayUpDetection.collider != null)) {
 				var tempHeightUp = rayUpDetection.collider.collider2D.bounds.min.y - heightUp;
@@ -369,7 +367,7 @@ public class PlayerMovement : MonoBehaviour
             var rayRightDetection =
                     Physics2D.Raycast(
                         new Vector2(gameObject.collider2D.bounds.max.x, gameObject.collider2D.bounds.max.y - extraRaycastSpace),
-                        -Vector2.up, heightDown * 2 - extraRaycastSpace * 2, (int)layerToRaycastAgainst);
+                        -Vector2.up, heightDown * 2 - extraRaycastSpace * 2, layerToRaycastAgainst);
 
             if ((rayRightDetection.collider != null)) {
 				var tempX = rayRightDetection.collider.collider2D.bounds.min.x - widthRight;
@@ -382,7 +380,7 @@ public class PlayerMovement : MonoBehaviour
             var rayLeftDetection =
                     Physics2D.Raycast(
                         new Vector2(gameObject.collider2D.bounds.min.x, gameObject.collider2D.bounds.max.y - extraRaycastSpace),
-                        -Vector2.up, heightDown * 2 - extraRaycastSpace * 2, (int)layerToRaycastAgainst);
+                        -Vector2.up, heightDown * 2 - extraRaycastSpace * 2, layerToRaycastAgainst);
 
             if ((rayLeftDetection.collider != null)) {
 				var tempXLeft = rayLeftDetection.collider.collider2D.bounds.max.x + widthRight;
