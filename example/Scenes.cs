@@ -49,7 +49,7 @@ public static class Scenes
         Engine.Prefab(cop);
         var door = Box("Door", 20, 1, 2, 2);
         door.tag = "Door";
-        door.AddComponent<Doorscript>().cop = cop;
+        door.AddComponent<DoorScript>().cop = cop;
 
         var thiefA = Thief("Jewel_Thief_A", -10, jewel);
         var thiefB = Thief("Jewel_Thief_B", 10, jewel);

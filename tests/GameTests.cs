@@ -39,7 +39,7 @@ public class GameTests
 
     static CopDogScript Cop(float x)
     {
-        var prefab = ((Doorscript)GameObject.Find("Door").GetComponent(typeof(Doorscript))).cop;
+        var prefab = ((DoorScript)GameObject.Find("Door").GetComponent(typeof(DoorScript))).cop;
         return (CopDogScript)((GameObject)Object.Instantiate(prefab, new Vector2(x, 1), Quaternion.identity)).GetComponent(typeof(CopDogScript));
     }
 

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using UnityScript.Lang;
 
 [Serializable]
-public class Doorscript : MonoBehaviour
+public class DoorScript : MonoBehaviour
 {
     public GameObject cop;
 
@@ -12,7 +12,7 @@ public class Doorscript : MonoBehaviour
 
     public float newCopsTime;
 
-    public Doorscript()
+    public DoorScript()
         : base()
     {
         this.newCopsTime = 5;
