@@ -28,8 +28,4 @@ public class CameraScript : MonoBehaviour
         position2.y = this.player.transform.position.y;
         transform2.position = position2;
     }
-
-    public virtual void Main()
-    {
-    }
 }

@@ -222,8 +222,4 @@ public class CopDogScript : MonoBehaviour
         UnityEngine.Object.Destroy(this.gameObject, 1);
         this.gameObject.audio.Play();
     }
-
-    public virtual void Main()
-    {
-    }
 }

@@ -34,8 +34,4 @@ public class CopHead : MonoBehaviour
             }
         }
     }
-
-    public virtual void Main()
-    {
-    }
 }

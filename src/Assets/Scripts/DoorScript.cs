@@ -31,8 +31,4 @@ public class DoorScript : MonoBehaviour
             this.timer = Time.time;
         }
     }
-
-    public virtual void Main()
-    {
-    }
 }

@@ -28,8 +28,4 @@ public class DropPointScript : MonoBehaviour
             playerMovement.jewelCount = 0;
         }
     }
-
-    public virtual void Main()
-    {
-    }
 }

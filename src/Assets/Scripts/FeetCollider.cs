@@ -27,8 +27,4 @@ public class FeetCollider : MonoBehaviour
         {
         }
     }
-
-    public virtual void Main()
-    {
-    }
 }

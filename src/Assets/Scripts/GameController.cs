@@ -303,8 +303,4 @@ public class GameController : MonoBehaviour
             this.gameOver = true;
         }
     }
-
-    public virtual void Main()
-    {
-    }
 }

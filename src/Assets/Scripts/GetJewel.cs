@@ -32,8 +32,4 @@ public class GetJewel : MonoBehaviour
             this.playerMovement.jewelGet.loop = false;
         }
     }
-
-    public virtual void Main()
-    {
-    }
 }

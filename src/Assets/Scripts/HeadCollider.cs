@@ -37,8 +37,4 @@ public class HeadCollider : MonoBehaviour
             }
         }
     }
-
-    public virtual void Main()
-    {
-    }
 }

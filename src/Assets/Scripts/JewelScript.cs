@@ -27,8 +27,4 @@ public class JewelScript : MonoBehaviour
             this.collectable = true;
         }
     }
-
-    public virtual void Main()
-    {
-    }
 }

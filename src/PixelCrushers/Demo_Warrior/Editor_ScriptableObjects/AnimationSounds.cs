@@ -19,7 +19,4 @@ public class AnimationSounds : MonoBehaviour
   {
     footsteps.Play();
   }
-  public virtual void Main()
-  {
-  }
 }
